@@ -309,7 +309,11 @@ public class AdmanReader : MonoBehaviour
                 GetCell(new Position(pos.row + 1, pos.column));
             }
             else
+            {
+                // The end is stored too, so a shorter list leaves no older entries behind it.
+                PlayerPrefs.SetString(androidMediation_key + (pos.row - androidMediationFirst_pos.row), value);
                 androidRead = true;
+            }
         }
         #endregion
         #region IOS
@@ -343,7 +347,11 @@ public class AdmanReader : MonoBehaviour
                 GetCell(new Position(pos.row + 1, pos.column));
             }
             else
+            {
+                // The end is stored too, so a shorter list leaves no older entries behind it.
+                PlayerPrefs.SetString(iosMediation_key + (pos.row - iosMediationFirst_pos.row), value);
                 iosRead = true;
+            }
         }
         #endregion
     }
