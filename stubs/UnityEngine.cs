@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine (namespace UnityEngine): the members that the scripts call, run by
 // a host (example/ or tests) through Engine instead of the Unity player. Nothing is drawn.
 using System;
-using System.Buffers.Binary;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
@@ -381,16 +380,11 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Its size is read from a PNG header; no pixels are kept.
+        /// No pixels are kept.
         /// </summary>
         public Texture2D texture
         {
-            get
-            {
-                if (bytes == null)
-                    return null;
-                return bytes.Length < 24 ? new Texture2D(0, 0) : new Texture2D(BinaryPrimitives.ReadInt32BigEndian(bytes.AsSpan(16)), BinaryPrimitives.ReadInt32BigEndian(bytes.AsSpan(20)));
-            }
+            get { return bytes == null ? null : new Texture2D(0, 0); }
         }
     }
 
