@@ -125,6 +125,7 @@ public class Adman : MonoBehaviour
     private void WaitTime()
     {
         waiterFlag = false;
+        CancelInvoke("ActiveWaiterFlag");
         Invoke("ActiveWaiterFlag", AdmanReader.instance.time);
     }
     private void ActiveWaiterFlag()

@@ -104,6 +104,7 @@ public class AdmobManager : MonoBehaviour
     {
         Debug.Log("Event: Interstitial Ad was closed");
         // Closing an interstitial starts loading the next one right away.
+        interstitialIsLoaded = false;
         LoadInterstitial();
     }
     void HandleOnInterstitialLoadFail()

@@ -89,11 +89,13 @@ public class AdsKrakenManager : MonoBehaviour
     {
         WWW www = new WWW(textureUrl);
         yield return www;
-        // If the download fails the previous or inspector texture is kept.
-        if (www.texture != null)
+        // If the download fails or is no image the previous or inspector texture is kept.
+        Texture2D texture = new Texture2D(2, 2);
+        if (texture.LoadImage(www.bytes))
         {
-            interstitial = www.texture;
+            interstitial = texture;
         }
+        www.Dispose();
         yield return new WaitForEndOfFrame();
     }
 

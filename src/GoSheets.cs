@@ -50,9 +50,7 @@ public class GoSheets : MonoBehaviour {
 			}
 
 			if(csvList.Count > 0){
-				// Only the first row's width is checked, so a shorter later row can still be
-				// indexed past its end.
-				if(csvList.Count >= row && csvList[0].Length >= column ){
+				if(csvList.Count >= row && csvList[row - 1].Length >= column ){
 					method(url, column, row, csvList[row - 1][column - 1]);
 				}
 				else{

@@ -33,6 +33,7 @@ namespace UnityEngine
         {
             public MonoBehaviour owner;
             public IEnumerator body;
+            public string invoked;
             public double due;
             public int frame;
         }
@@ -65,6 +66,8 @@ namespace UnityEngine
                 }
                 foreach (Routine r in routines.ToList())
                 {
+                    if (!routines.Contains(r))
+                        continue;
                     if (r.owner.destroyed || (frame > r.frame && time >= r.due - 1e-6 && !Advance(r)))
                         routines.Remove(r);
                 }
@@ -110,11 +113,16 @@ namespace UnityEngine
         /// <summary>
         /// Runs the coroutine at once up to its first yield.
         /// </summary>
-        internal static void StartRoutine(MonoBehaviour owner, IEnumerator body)
+        internal static void StartRoutine(MonoBehaviour owner, IEnumerator body, string invoked = null)
         {
-            Routine r = new Routine { owner = owner, body = body };
+            Routine r = new Routine { owner = owner, body = body, invoked = invoked };
             if (Advance(r))
                 routines.Add(r);
+        }
+
+        internal static void CancelInvoke(MonoBehaviour owner, string methodName)
+        {
+            routines.RemoveAll(r => r.owner == owner && r.invoked == methodName);
         }
 
         /// <summary>
@@ -326,7 +334,12 @@ namespace UnityEngine
     {
         public void Invoke(string methodName, float time)
         {
-            StartCoroutine(Delay(methodName, time));
+            Engine.StartRoutine(this, Delay(methodName, time), methodName);
+        }
+
+        public void CancelInvoke(string methodName)
+        {
+            Engine.CancelInvoke(this, methodName);
         }
 
         IEnumerator Delay(string methodName, float time)
@@ -359,7 +372,7 @@ namespace UnityEngine
     public class WWW
     {
         static readonly HttpClient http = new HttpClient();
-        byte[] bytes;
+        public byte[] bytes = new byte[0];
 
         public WWW(string url)
         {
@@ -376,15 +389,12 @@ namespace UnityEngine
 
         public string text
         {
-            get { return bytes == null ? string.Empty : Encoding.UTF8.GetString(bytes); }
+            get { return Encoding.UTF8.GetString(bytes); }
         }
 
-        /// <summary>
-        /// No pixels are kept.
-        /// </summary>
-        public Texture2D texture
+        public void Dispose()
         {
-            get { return bytes == null ? null : new Texture2D(0, 0); }
+            bytes = new byte[0];
         }
     }
 
@@ -400,6 +410,14 @@ namespace UnityEngine
         {
             this.width = width;
             this.height = height;
+        }
+
+        /// <summary>
+        /// True for PNG or JPEG data, known by its first bytes; no pixels are kept.
+        /// </summary>
+        public bool LoadImage(byte[] data)
+        {
+            return data.Take(8).SequenceEqual(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A }) || data.Take(3).SequenceEqual(new byte[] { 0xFF, 0xD8, 0xFF });
         }
     }
 

@@ -59,7 +59,7 @@ static class Game
         rows[10][6] = "adsKraken";
         rows[11][6] = "none";
         string image = Path.Combine(Application.persistentDataPath, "kraken.png");
-        File.WriteAllBytes(image, new byte[8]);
+        File.WriteAllBytes(image, new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A });
         rows[21][3] = rows[21][6] = new Uri(image).AbsoluteUri;
         rows[22][3] = rows[22][6] = "https://example.com/kraken";
         string path = Path.Combine(Application.persistentDataPath, "sheet.tsv");

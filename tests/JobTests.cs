@@ -81,6 +81,12 @@ public class JobTests
         Assert.True(EventSystem.current.enabled);
         Engine.Run(2);
         Assert.Equal(topsecret, EventSystem.current.enabled);
+        AdsKrakenManager kraken = Game.Named<AdsKrakenManager>("Adman");
+        Texture shown = kraken.interstitial;
+        AdmanReader.instance.androidAdsKrakenTexture = AdmanReader.instance.urlSheet;
+        kraken.PreLoadAd();
+        Engine.Run(0.1f);
+        Assert.Same(shown, kraken.interstitial);
     }
 
     [Theory]

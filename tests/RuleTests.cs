@@ -61,13 +61,13 @@ public class RuleTests
     {
         string folder = Game.Fresh();
         string path = Path.Combine(folder, "cells.tsv");
-        File.WriteAllText(path, "a\tb\nc\td");
+        File.WriteAllText(path, "a\tb\nc\td\ne");
         GoSheets sheets = new GameObject("Sheets").AddComponent<GoSheets>();
         List<string> cells = new List<string>();
-        foreach ((int column, int row) in new[] { (2, 2), (3, 1), (1, 3) })
+        foreach ((int column, int row) in new[] { (2, 2), (3, 1), (1, 4), (2, 3) })
             sheets.GetCell(new Uri(path).AbsoluteUri, column, row, (url, c, r, value) => cells.Add(value));
         Engine.Run(0.1f);
-        Assert.Equal(new[] { "d", "", "" }, cells);
+        Assert.Equal(new[] { "d", "", "", "" }, cells);
     }
 
     [Fact]
