@@ -24,7 +24,7 @@ public class AdmanReader : MonoBehaviour
     }
 
     public string urlSheet;
-    GoSheets go;
+    GoSheets goSheets;
 
     public static void CastRead()
     {
@@ -190,7 +190,7 @@ public class AdmanReader : MonoBehaviour
 
     void GetCell(Position pos)
     {
-        go.GetCell(urlSheet, pos.column, pos.row, OnGetCell);
+        goSheets.GetCell(urlSheet, pos.column, pos.row, OnGetCell);
     }
     /// <summary>
     /// The version cell decides the path: a higher sheet version downloads everything, otherwise
@@ -374,7 +374,7 @@ public class AdmanReader : MonoBehaviour
         if (CheckInternetConnection())
         {
             Adman.SendMsg("Downloading data...");
-            go = gameObject.AddComponent<GoSheets>();
+            goSheets = gameObject.AddComponent<GoSheets>();
             GetCell(version_pos);
         }
         else
