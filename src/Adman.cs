@@ -240,10 +240,7 @@ public class Adman : MonoBehaviour
     /// </summary>
     private AdmanReader.networks GetCurrentBannerNetwork()
     {
-        AdmanReader.networks network = AdmanReader.networks.none;
-        network = AdmanReader.instance.androidBanner;
-
-        return network;
+        return AdmanReader.instance.androidBanner;
     }
     #endregion
 
@@ -371,7 +368,7 @@ public class Adman : MonoBehaviour
     #region Rewarded Ad
     public bool CheckRewardedAdIsReady()
     {
-        return (unityAdsManager.IsReady());
+        return unityAdsManager.IsReady();
     }
     /// <summary>
     /// Does nothing if Unity Ads is not ready. Granting the reward is left to CastGetReward.
