@@ -40,8 +40,7 @@ public class GoSheets : MonoBehaviour {
 		}
 
 		if(cachedSheet != string.Empty){
-			string sheet = cachedSheet;
-			string[] csvRows = sheet.Split(new char[] {'\n'});
+			string[] csvRows = cachedSheet.Split(new char[] {'\n'});
 			List<string[]> csvList = new List<string[]>();
 
 			foreach (string csvRow in csvRows){
