@@ -11,14 +11,14 @@ public static class AudienceNetworkIds
     /// Static readonly fields, fixed at type initialization. Placements can only be changed by
     /// editing them here.
     /// </summary>
-    public static readonly string banner_fillRate = ("YOUR_BANNER_FILLRATE_PLACEMENT_ID");
-    public static readonly string insterstitial_fillRate = ("YOUR_INTERSTITIAL_FILLRATE_PLACEMENT_ID");
+    public static readonly string banner_fillRate = "YOUR_BANNER_FILLRATE_PLACEMENT_ID";
+    public static readonly string insterstitial_fillRate = "YOUR_INTERSTITIAL_FILLRATE_PLACEMENT_ID";
     
-    public static readonly string native_fillRate = ("YOUR_NATIVE_FILLRATE_PLACEMENT_ID");
-    public static readonly string banner_eCPM = ("YOUR_BANNER_ECPM_PLACEMENT_ID");
-    public static readonly string insterstitial_eCPM = ("YOUR_INTERSTITIAL_ECPM_PLACEMENT_ID");
+    public static readonly string native_fillRate = "YOUR_NATIVE_FILLRATE_PLACEMENT_ID";
+    public static readonly string banner_eCPM = "YOUR_BANNER_ECPM_PLACEMENT_ID";
+    public static readonly string insterstitial_eCPM = "YOUR_INTERSTITIAL_ECPM_PLACEMENT_ID";
 
-    public static readonly string native_eCPM = ("YOUR_NATIVE_ECPM_PLACEMENT_ID");
+    public static readonly string native_eCPM = "YOUR_NATIVE_ECPM_PLACEMENT_ID";
 
     public enum adType
     {
@@ -43,17 +43,17 @@ public static class AudienceNetworkIds
                     {
                         case adType.banner:
                             {
-                                id = (banner_fillRate);
+                                id = banner_fillRate;
                                 break;
                             }
                         case adType.insterstitial:
                             {
-                                id = (insterstitial_fillRate);
+                                id = insterstitial_fillRate;
                                 break;
                             }
                         case adType.native:
                             {
-                                id = (native_fillRate);
+                                id = native_fillRate;
                                 break;
                             }
                     }
@@ -65,17 +65,17 @@ public static class AudienceNetworkIds
                     {
                         case adType.banner:
                             {
-                                id = (banner_eCPM);
+                                id = banner_eCPM;
                                 break;
                             }
                         case adType.insterstitial:
                             {
-                                id = (insterstitial_eCPM);
+                                id = insterstitial_eCPM;
                                 break;
                             }
                         case adType.native:
                             {
-                                id = (native_eCPM);
+                                id = native_eCPM;
                                 break;
                             }
                     }
