@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules the jobs rest on, where one can break.
+/// The rules the features rest on, where one can break.
 /// </summary>
 public class RuleTests
 {

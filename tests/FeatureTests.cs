@@ -9,12 +9,12 @@ using Xunit;
 using static AdmanReader.networks;
 
 /// <summary>
-/// One test a job of shared/JOBS.md, through the scenes the example builds.
+/// One test for each thing the kit does, through the scenes the example builds.
 /// </summary>
-public class JobTests
+public class FeatureTests
 {
     [Fact]
-    public void Job01_ANewerSheetIsReadInFullStoredAndAnnounced()
+    public void ANewerSheetIsReadInFullStoredAndAnnounced()
     {
         Game.Fresh();
         int reads = 0;
@@ -38,7 +38,7 @@ public class JobTests
     [InlineData(2, 9f)]
     [InlineData(1, 5f)]
     [InlineData(0, 5f)]
-    public void Job02_ALaterStartDownloadsOnlyAHigherVersionElseLoadsTheStoredSettings(int version, float time)
+    public void ALaterStartDownloadsOnlyAHigherVersionElseLoadsTheStoredSettings(int version, float time)
     {
         string folder = Game.Fresh();
         Game.Start(Game.Sheet(1));
@@ -53,7 +53,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job03_AnOfflineStartRetriesUntilTheNetworkIsBack()
+    public void AnOfflineStartRetriesUntilTheNetworkIsBack()
     {
         Game.Fresh();
         Application.internetReachability = NetworkReachability.NotReachable;
@@ -69,7 +69,7 @@ public class JobTests
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
-    public void Job04_StartUpLoadsTheNextSceneAndShowsTheHouseAdUnlessTopsecret(bool topsecret)
+    public void StartUpLoadsTheNextSceneAndShowsTheHouseAdUnlessTopsecret(bool topsecret)
     {
         string folder = Game.Fresh();
         if (topsecret)
@@ -92,7 +92,7 @@ public class JobTests
     [Theory]
     [InlineData("admob", "GoogleMobileAd: banner 1 shown", "GoogleMobileAd: banner 1 hidden")]
     [InlineData("audienceNetwork_eCPM", "banner YOUR_BANNER_ECPM_PLACEMENT_ID shown", "banner YOUR_BANNER_ECPM_PLACEMENT_ID disposed")]
-    public void Job05_TheBannerShowsAndHidesOnTheNetworkOfTheSetting(string network, string shown, string hidden)
+    public void TheBannerShowsAndHidesOnTheNetworkOfTheSetting(string network, string shown, string hidden)
     {
         Game.Fresh();
         Game.Start(Game.Sheet(1, network));
@@ -106,7 +106,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job06_AnInterstitialShowsOnTheFirstReadyNetworkAndIsTracked()
+    public void AnInterstitialShowsOnTheFirstReadyNetworkAndIsTracked()
     {
         Game.Fresh();
         Game.Start(Game.Sheet(1), 8);
@@ -121,7 +121,7 @@ public class JobTests
     [Theory]
     [InlineData(ShowResult.Finished, "1")]
     [InlineData(ShowResult.Skipped, "0")]
-    public void Job07_OnlyAFinishedRewardedVideoCountsUp(ShowResult result, string reward)
+    public void OnlyAFinishedRewardedVideoCountsUp(ShowResult result, string reward)
     {
         Game.Fresh();
         Game.Start(Game.Sheet(1));
@@ -131,7 +131,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job08_TheHouseAdClosesOnItsSquareAndOpensItsLinkElsewhere()
+    public void TheHouseAdClosesOnItsSquareAndOpensItsLinkElsewhere()
     {
         Game.Fresh();
         Game.Start(Game.Sheet(1), 3);
@@ -148,7 +148,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job09_StatusMessagesShowInTheText()
+    public void StatusMessagesShowInTheText()
     {
         Game.Fresh();
         Game.Start(Game.Sheet(1), 0.1f);
@@ -159,7 +159,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job10_AMenuOpenedWithNoAdmanGoesBackToSceneZero()
+    public void AMenuOpenedWithNoAdmanGoesBackToSceneZero()
     {
         Game.Fresh();
         Scenes.Register(Game.Sheet(1));
@@ -169,7 +169,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job11_LoadNextLoadsItsScene()
+    public void LoadNextLoadsItsScene()
     {
         Game.Fresh();
         Game.Start(Game.Sheet(1));
@@ -182,7 +182,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job12_AnalyticsTracksAndSendsEachHit()
+    public void AnalyticsTracksAndSendsEachHit()
     {
         Game.Fresh();
         Game.Start(Game.Sheet(1));
@@ -202,7 +202,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job13_GameServicesFollowTheLoginAndReportToIt()
+    public void GameServicesFollowTheLoginAndReportToIt()
     {
         string folder = Game.Fresh();
         Game.Start(Game.Sheet(1));
@@ -236,7 +236,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job14_APurchaseFinishesUnpaidAndOnlyAPaidOneIsTracked()
+    public void APurchaseFinishesUnpaidAndOnlyAPaidOneIsTracked()
     {
         Game.Fresh();
         Game.Start(Game.Sheet(1));
@@ -257,7 +257,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job15_NotificationsAreCancelledByTheirKey()
+    public void NotificationsAreCancelledByTheirKey()
     {
         Game.Fresh();
         NotificationsManager.CreateNotification("first", "Hi", "One", 60);
@@ -271,7 +271,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job16_TheRatePromptOpensFromTheSecondEnableOn()
+    public void TheRatePromptOpensFromTheSecondEnableOn()
     {
         Game.Fresh();
         Game.Start(Game.Sheet(1));
@@ -286,7 +286,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job17_PrivacyOpensThePolicyPage()
+    public void PrivacyOpensThePolicyPage()
     {
         Game.Fresh();
         Game.Start(Game.Sheet(1));
@@ -296,7 +296,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job18_TestDevicesAreRegisteredOnWake()
+    public void TestDevicesAreRegisteredOnWake()
     {
         Game.Fresh();
         Game.Start(Game.Sheet(1), 0.1f);
@@ -305,7 +305,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job19_EachAudienceNetworkManagerUsesThePlacementsOfItsOptimization()
+    public void EachAudienceNetworkManagerUsesThePlacementsOfItsOptimization()
     {
         Game.Fresh();
         Game.Start(Game.Sheet(1, "audienceNetwork_fillRate"));
@@ -317,7 +317,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job20_ALoadedNativeAdIsBoundIntoTheUI()
+    public void ALoadedNativeAdIsBoundIntoTheUI()
     {
         Game.Fresh();
         Game.Start(Game.Sheet(1));
